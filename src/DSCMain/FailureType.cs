@@ -1,0 +1,10 @@
+using System;
+using DSCAgentAU;
+using Microsoft.Win32;
+using BRITERIO;
+using BRITERIO.WebService;
+
+namespace DSCMain
+{
+    public enum FailureType { None, Admin, OS, Memory, DotNet }
+}
