@@ -118,7 +118,7 @@ namespace BRITERIO
 					catch{}
 					if(majorVersion != null)
 					{
-						productCode = productCodes[i];
+						productCode = GUIDtoGUID(productCodes[i]);
 						break;
 					}
 				}

@@ -1,5 +1,4 @@
 using System;
-using DSCAgentAU;
 using Microsoft.Win32;
 using BRITERIO;
 using BRITERIO.WebService;

@@ -10,8 +10,6 @@ using System.Xml;
 using System.Xml.XPath;
 using System.Text;
 using Microsoft.Win32;
-using DownloadManager.DownloadManagerHandler;
-using DownloadManager.ResourcesLib;
 using DownloadManager.Properties;
 
 namespace DownloadManager

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Repackager.ClassExtensions.Strings;
 
 namespace Repackager.Utilities
 {
