@@ -771,7 +771,7 @@ namespace DownloadManager
                             }
                     ProcessStartInfo info = new ProcessStartInfo();
                     string downLoadFolderInstaller = Path.Combine(Path.GetTempPath(), DMConstants.TEMPFOLDER);
-                    info.FileName = downLoadFolderInstaller + "\\" + ProductAttributes.FileName;
+                    info.FileName = Path.Combine(downLoadFolderInstaller, ProductAttributes.FileName);
                     info.Arguments = " /L" + lang + " " + args.ToString();
 
                     DMEventLog.WriteEvent("Arguments " + info.Arguments, EventLogEntryType.Information);
