@@ -1,0 +1,282 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using ICSharpCode.SharpZipLib.Zip;
+using Obrefen.CWW.CWWLib;
+using Repackager.Utilities;
+using Xunit;
+
+namespace DownloadManager.Tests
+{
+    /// <summary>
+    /// The jobs of the Download Manager, run through Program.Main as a user starts it
+    /// </summary>
+    [Collection("stand-ins")]
+    public class ProgramTests : IDisposable
+    {
+        private readonly StandIns standIns;
+
+        public ProgramTests(StandIns standIns)
+        {
+            this.standIns = standIns;
+            standIns.StartAUServer();
+            standIns.StopXdaService();
+            StandIns.Uninstall();
+            StandIns.ClearDsc();
+        }
+
+        public void Dispose()
+        {
+            StandIns.Uninstall();
+        }
+
+        private static XdaService.GlobalSettings Settings(string updatePreference, databaseTypes databaseType)
+        {
+            return new XdaService.GlobalSettings
+            {
+                gs_SiteGUID = "5b1d0c2e-7a4f-4c1b-9e21-3f6a8d2c4b70",
+                gs_DefaultLanguage_Number = "1033",
+                gs_UpdatePreference = updatePreference,
+                gs_databaseType = databaseType,
+                gs_DatabaseServer = "srv",
+                gs_DatabaseName = "db",
+                gs_proxyBypass = string.Empty
+            };
+        }
+
+        private static void Click(Form form, string button)
+        {
+            StandIns.Field<Button>(form, button).PerformClick();
+        }
+
+        [Fact]
+        public void StartShowsTheMainWindowInTheUsersLanguage()
+        {
+            string title = null, version = null, install = null, selected = null;
+            bool logo = false;
+            StandIns.RunUI(() =>
+            {
+                CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
+                try { Program.Main(new string[0]); }
+                finally { Thread.CurrentThread.CurrentUICulture = culture; }
+            }, form =>
+            {
+                title = form.Text;
+                version = StandIns.Field<Label>(form, "VersionLabel").Text;
+                install = StandIns.Field<Button>(form, "InstallButton").Text;
+                selected = StandIns.Field<ListBox>(form, "LanguageListBox").Text;
+                logo = StandIns.Field<PictureBox>(form, "LogoPictureBox").Image != null;
+                Click(form, "CancelButton");
+            });
+
+            Assert.Equal("Obrefen Device Agent", title);
+            Assert.Equal("Version 6.9.2", version);
+            Assert.Equal("Installieren", install);
+            Assert.Equal("Deutsch", selected);
+            Assert.True(logo);
+        }
+
+        [Fact]
+        public void PickingAnotherLanguageChangesTheTexts()
+        {
+            string install = null, cancel = null;
+            StandIns.RunProgram(form =>
+            {
+                StandIns.Field<ListBox>(form, "LanguageListBox").SelectedValue = "1031";
+                install = StandIns.Field<Button>(form, "InstallButton").Text;
+                cancel = StandIns.Field<Button>(form, "CancelButton").Text;
+                Click(form, "CancelButton");
+            });
+
+            Assert.Equal("Installieren", install);
+            Assert.Equal("Abbrechen", cancel);
+        }
+
+        [Fact]
+        public void InstallWithNothingInstalledDownloadsAndStartsTheInstaller()
+        {
+            StandIns.RunProgram(form => Click(form, "InstallButton"), "/sqlce");
+
+            string arguments = StandIns.InstallerArguments();
+            Assert.StartsWith("/L1033 ", arguments);
+            Assert.Contains("XMLLocation=", arguments);
+            Assert.Contains("XSQLCE_CHOSEN=true", arguments);
+            // The package's list asks for CPC and the settings don't enable it, so the EULA is shown
+            Assert.Contains("<ShowEULA>True</ShowEULA>", File.ReadAllText(Path.Combine(StandIns.Dsc, "xrs.val")));
+        }
+
+        [Theory]
+        [InlineData("6.9.2", "This version of the product is already installed.")]
+        [InlineData("7.0.0", "A newer version of the product is already installed.")]
+        public void InstallOverTheSameOrANewerVersionOnlySaysSo(string installed, string message)
+        {
+            standIns.StartXdaService(Settings("1", databaseTypes.sql));
+            StandIns.Install(installed);
+
+            Assert.Equal(new[] { message }, StandIns.RunProgram(form => Click(form, "InstallButton")));
+            Assert.False(File.Exists(StandIns.InstallerLog));
+        }
+
+        [Theory]
+        [InlineData("0", databaseTypes.sql, "/S LAUNCH_APP=true /S XSQL_SERVER_NAME=srv XSQL_SELECTED_DB_NAME=db XMLLocation=")]
+        [InlineData("1", databaseTypes.sqlce, "LAUNCH_APP=true XMLLocation=")]
+        public void InstallOverAnOlderVersionUpgrades(string updatePreference, databaseTypes databaseType, string expected)
+        {
+            standIns.StartXdaService(Settings(updatePreference, databaseType));
+            StandIns.Install("6.9.1");
+            string counter = Path.Combine(StandIns.Root, "stubs/AUServer/downloads.txt");
+            int counted = File.Exists(counter) ? File.ReadAllLines(counter).Count(l => l.StartsWith("5b1d0c2e-")) : 0;
+
+            Assert.Empty(StandIns.RunProgram(form => Click(form, "InstallButton")));
+
+            string arguments = StandIns.InstallerArguments();
+            Assert.Contains(expected, arguments);
+            Assert.Equal(updatePreference == "0", arguments.Contains("/S LAUNCH_APP"));
+            Assert.Equal(databaseType == databaseTypes.sql, arguments.Contains("XSQL_SERVER_NAME"));
+            Assert.True(File.ReadAllLines(counter).Count(l => l.StartsWith("5b1d0c2e-")) >= Math.Max(counted, 1));
+        }
+
+        [Fact]
+        public void ProxyDialogClosedWithoutAWorkingProxyEndsInCommunicationFailure()
+        {
+            standIns.StopAUServer();
+            bool proxyDialog = false;
+
+            var messages = StandIns.RunProgram(form =>
+            {
+                if (form is ProxyForm)
+                {
+                    proxyDialog = true;
+                    Click(form, "CancelProxyButton");
+                }
+                else
+                {
+                    Click(form, "InstallButton");
+                }
+            });
+
+            Assert.True(proxyDialog);
+            Assert.Equal(new[] { "Communication failure: the update server could not be reached." }, messages);
+        }
+
+        [Fact]
+        public void CancelStopsTheDownloadAndShowsTheLanguagesAgain()
+        {
+            bool languagesShown = false;
+            StandIns.RunProgram(form =>
+            {
+                Label downloading = StandIns.Field<Label>(form, "Downloading");
+                downloading.TextChanged += (sender, e) =>
+                {
+                    // The download starts right after this text; the click is handled inside it
+                    if (downloading.Text.StartsWith("Please wait"))
+                        form.BeginInvoke((Action)(() =>
+                        {
+                            Click(form, "CancelDownloadButton");
+                            languagesShown = StandIns.Field<Panel>(form, "LanguagesPanel").Visible;
+                            System.Windows.Forms.Timer close = new System.Windows.Forms.Timer { Interval = 500 };
+                            close.Tick += (timer, tick) =>
+                            {
+                                close.Stop();
+                                Click(form, "CancelButton");
+                            };
+                            close.Start();
+                        }));
+                };
+                Click(form, "InstallButton");
+            });
+
+            Assert.True(languagesShown);
+            Assert.False(File.Exists(StandIns.InstallerLog));
+            Assert.False(File.Exists(Path.Combine(StandIns.Dsc, "Setup.exe")));
+        }
+
+        [Fact]
+        public void LocalInstallerStartsWithoutDownloadAndGetsTheRegistrationKey()
+        {
+            string metadata = Path.Combine(Application.StartupPath, "XDA_MetaData.xml");
+            Directory.CreateDirectory(StandIns.Dsc);
+            File.Copy(Path.Combine(StandIns.Bin, "Installer.exe"), Path.Combine(StandIns.Dsc, "Setup.exe"));
+            using (ZipOutputStream zip = new ZipOutputStream(File.Create(Path.Combine(StandIns.Dsc, "aca59d6b-de09-402a-889a-3775cfb45dc6.zip"))))
+            {
+                zip.PutNextEntry(new ZipEntry("xrs.val"));
+                byte[] content = File.ReadAllBytes(Path.Combine(StandIns.Root, "stubs/AUServer/package/xrs.val"));
+                zip.Write(content, 0, content.Length);
+            }
+            File.WriteAllText(metadata, "<CommandLineInstall><AccountRegistration><Fields>"
+                + "<Field Key=\"Local_Installer\" Value=\"true\" /><Field Key=\"SubAccount_Registration_Key\" Value=\"KEY-123\" />"
+                + "<Field Key=\"Pre_ChargeBackCode\" Value=\"true\" /></Fields></AccountRegistration></CommandLineInstall>");
+            try
+            {
+                standIns.StopAUServer();
+                StandIns.RunProgram(form => Click(form, "InstallButton"));
+            }
+            finally
+            {
+                File.Delete(metadata);
+            }
+
+            Assert.Contains("XMLLocation=", StandIns.InstallerArguments());
+            XmlSerDeser list = new XmlSerDeser();
+            list.Deserializer(Path.Combine(StandIns.Dsc, "xrs.val"), true);
+            Assert.Contains(list.Nodes, n => n.MatchOn.Value == "gs_ChargeBackCode" && n.UpdatedValue.Value == "KEY-123");
+        }
+
+        [Fact]
+        public void SilentUpdateDownloadsAndStartsTheInstaller()
+        {
+            standIns.StartXdaService(Settings("0", databaseTypes.sql));
+
+            StandIns.RunProgram(null, "/silent", "/qb");
+
+            Assert.StartsWith("/L1033 /qb", StandIns.InstallerArguments());
+        }
+
+        [Fact]
+        public void SilentUpdateWithoutSettingsExits()
+        {
+            StandIns.RunProgram(null, "/silent", "/qb");
+
+            Assert.False(File.Exists(Path.Combine(StandIns.Dsc, "Setup.exe")));
+        }
+
+        [Theory]
+        [InlineData("5.4.35")]
+        [InlineData("5.4.47")]
+        public void SilentUpdateOfAPatchedVersionReplacesTheLibrary(string version)
+        {
+            string installDir = Path.Combine(Path.GetTempPath(), "XdaInstall");
+            Directory.CreateDirectory(Path.Combine(installDir, "bin"));
+            File.WriteAllText(Path.Combine(installDir, "bin/Infrastructure.Library.dll"), "old");
+            standIns.StartXdaService(Settings("0", databaseTypes.sql));
+            StandIns.Install(version, installDir);
+
+            StandIns.RunProgram(null, "/silent");
+
+            Assert.Contains(version.Replace(".", ""), File.ReadAllText(Path.Combine(installDir, "bin/Infrastructure.Library.dll")));
+            Assert.Equal("old", File.ReadAllText(Path.Combine(installDir, "bin/Old_Infrastructure.Library.dll")));
+            Assert.False(File.Exists(StandIns.InstallerLog));
+        }
+
+        [Fact]
+        public void DotNetShortcutUpdatePlacesTheToolAndResolvesTheShortcuts()
+        {
+            string installDir = Path.Combine(Path.GetTempPath(), "XdaInstall");
+            Directory.CreateDirectory(Path.Combine(installDir, "bin"));
+            string log = Path.Combine(Path.GetDirectoryName(typeof(ShortCutReplace).Assembly.Location), "ShortCutReplace.log");
+            File.Delete(log);
+            standIns.StartXdaService(Settings("0", databaseTypes.sql));
+            StandIns.Install("6.9.1", installDir);
+
+            StandIns.RunProgram(null, "/dotnetshortcut");
+
+            Assert.True(File.Exists(Path.Combine(installDir, "bin/ShortCutReplace.exe")));
+            Assert.True(File.Exists(Path.Combine(installDir, "bin/ShortCutReplace.exe.config")));
+            Assert.Equal("ResolveShortcut 1033", File.ReadAllText(log).Trim());
+        }
+    }
+}
