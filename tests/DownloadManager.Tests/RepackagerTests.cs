@@ -26,5 +26,18 @@ namespace DownloadManager.Tests
             Assert.Equal("gs_EnableCPC", Assert.Single(serDeser.Nodes).MatchOn.Value);
             Assert.Contains("<InstallerSettings>", serDeser.decryptedStrings.ReadToEnd());
         }
+
+        [Fact]
+        public void PlainListIsReadAsIs()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, List);
+
+            XmlSerDeser serDeser = new XmlSerDeser();
+            serDeser.Deserializer(path, true);
+
+            Assert.Equal("true", Assert.Single(serDeser.Nodes).UpdatedValue.Value);
+            Assert.Equal(List, serDeser.decryptedStrings.ReadToEnd());
+        }
     }
 }
