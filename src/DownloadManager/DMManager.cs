@@ -883,7 +883,7 @@ namespace DownloadManager
 
                     string entryPath = GetEntryPath(OutputDirectory, entry.Name);
 
-                    using (FileStream inFileStream = new FileStream(entryPath, FileMode.OpenOrCreate))
+                    using (FileStream inFileStream = new FileStream(entryPath, FileMode.Create))
                     {
                         while ((size = inStream.Read(bufferTemp, 0, bufferTemp.Length)) > 0)
                         {

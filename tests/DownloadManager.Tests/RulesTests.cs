@@ -97,11 +97,12 @@ namespace DownloadManager.Tests
         }
 
         [Fact]
-        public void DecompressZipExtractsIntoTheFolderAndNowhereElse()
+        public void DecompressZipReplacesFilesInTheFolderAndWritesNowhereElse()
         {
             string folder = Path.Combine(Path.GetTempPath(), "unzip-test", "out") + "/";
             Directory.CreateDirectory(folder);
             DMManager manager = new DMManager();
+            File.WriteAllText(Path.Combine(folder, "xrs.val"), "a longer file left by an earlier run");
 
             Assert.True(manager.DecompressZip(Zip("xrs.val"), folder));
             Assert.Equal("content", File.ReadAllText(Path.Combine(folder, "xrs.val")));
