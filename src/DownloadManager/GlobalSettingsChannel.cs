@@ -34,18 +34,7 @@ namespace DownloadManager
         /// </summary>
         public IGlobalSettings GetGlobalSettingsChannel()
         {
-            try
-            {
-                IGlobalSettings globalSettings = (IGlobalSettings)Activator.GetObject(typeof(IGlobalSettings), ConfigurationManager.AppSettings["GlobalSettingsURL"]);
-                // The proxy connects on its first call, so one value is read to know the service answers.
-                string siteGUID = globalSettings.gs_SiteGUID;
-                return globalSettings;
-            }
-            catch (Exception e)
-            {
-                DMEventLog.WriteEvent("Global settings channel: " + e.Message, EventLogEntryType.Information);
-                return null;
-            }
+            return Connect<IGlobalSettings>("GlobalSettingsURL", globalSettings => globalSettings.gs_SiteGUID);
         }
 
         /// <summary>
@@ -53,15 +42,23 @@ namespace DownloadManager
         /// </summary>
         public IApplicationSettings GetApplicationSettingsChannel()
         {
+            return Connect<IApplicationSettings>("ApplicationSettingsURL", applicationSettings => applicationSettings.as_SelectedLanguage);
+        }
+
+        /// <summary>
+        /// The proxy connects on its first call, so one value is read to know the service answers
+        /// </summary>
+        private T Connect<T>(string urlSetting, Func<T, string> readOneValue) where T : class
+        {
             try
             {
-                IApplicationSettings applicationSettings = (IApplicationSettings)Activator.GetObject(typeof(IApplicationSettings), ConfigurationManager.AppSettings["ApplicationSettingsURL"]);
-                string selectedLanguage = applicationSettings.as_SelectedLanguage;
-                return applicationSettings;
+                T settings = (T)Activator.GetObject(typeof(T), ConfigurationManager.AppSettings[urlSetting]);
+                readOneValue(settings);
+                return settings;
             }
             catch (Exception e)
             {
-                DMEventLog.WriteEvent("Application settings channel: " + e.Message, EventLogEntryType.Information);
+                DMEventLog.WriteEvent(typeof(T).Name + " channel: " + e.Message, EventLogEntryType.Information);
                 return null;
             }
         }
