@@ -88,10 +88,6 @@ namespace DownloadManager.Tests
             using (StreamWriter writer = new StreamWriter(file))
                 new XmlSerializer(typeof(XdaService.XdaSettings)).Serialize(writer, all);
             xdaService = Start("XdaService.exe", "\"" + file + "\"", 8765);
-            // Remoting keeps connections to the service run before; a failed call drops them
-            RestoreConfiguration();
-            for (int i = 0; i < 10 && new GlobalSettingsChannel().GetGlobalSettingsChannel() == null; i++)
-                Thread.Sleep(100);
         }
 
         public void StopXdaService()
