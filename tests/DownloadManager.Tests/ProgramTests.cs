@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using ICSharpCode.SharpZipLib.Zip;
 using Obrefen.CWW.CWWLib;
 using Repackager.Utilities;
 using Xunit;
@@ -45,6 +44,16 @@ namespace DownloadManager.Tests
                 gs_DatabaseName = "db",
                 gs_proxyBypass = string.Empty
             };
+        }
+
+        /// <summary>
+        /// How often the update site counted a download for the settings' site
+        /// </summary>
+        private static int SiteDownloads()
+        {
+            string counter = Path.Combine(StandIns.Root, "stubs/AUServer/downloads.txt");
+            string line = File.Exists(counter) ? File.ReadAllLines(counter).FirstOrDefault(l => l.StartsWith("5b1d0c2e-")) : null;
+            return line == null ? 0 : int.Parse(line.Substring(line.LastIndexOf(' ') + 1));
         }
 
         private static void Click(Form form, string button)
@@ -128,8 +137,7 @@ namespace DownloadManager.Tests
         {
             standIns.StartXdaService(Settings(updatePreference, databaseType));
             StandIns.Install("6.9.1");
-            string counter = Path.Combine(StandIns.Root, "stubs/AUServer/downloads.txt");
-            int counted = File.Exists(counter) ? File.ReadAllLines(counter).Count(l => l.StartsWith("5b1d0c2e-")) : 0;
+            int counted = SiteDownloads();
 
             Assert.Empty(StandIns.RunProgram(form => Click(form, "InstallButton")));
 
@@ -137,7 +145,7 @@ namespace DownloadManager.Tests
             Assert.Contains(expected, arguments);
             Assert.Equal(updatePreference == "0", arguments.Contains("/S LAUNCH_APP"));
             Assert.Equal(databaseType == databaseTypes.sql, arguments.Contains("XSQL_SERVER_NAME"));
-            Assert.True(File.ReadAllLines(counter).Count(l => l.StartsWith("5b1d0c2e-")) >= Math.Max(counted, 1));
+            Assert.Equal(counted + 1, SiteDownloads());
         }
 
         [Fact]
@@ -201,12 +209,8 @@ namespace DownloadManager.Tests
             string metadata = Path.Combine(Application.StartupPath, "XDA_MetaData.xml");
             Directory.CreateDirectory(StandIns.Dsc);
             File.Copy(Path.Combine(StandIns.Bin, "Installer.exe"), Path.Combine(StandIns.Dsc, "Setup.exe"));
-            using (ZipOutputStream zip = new ZipOutputStream(File.Create(Path.Combine(StandIns.Dsc, "aca59d6b-de09-402a-889a-3775cfb45dc6.zip"))))
-            {
-                zip.PutNextEntry(new ZipEntry("xrs.val"));
-                byte[] content = File.ReadAllBytes(Path.Combine(StandIns.Root, "stubs/AUServer/package/xrs.val"));
-                zip.Write(content, 0, content.Length);
-            }
+            File.Copy(StandIns.Zip("xrs.val", File.ReadAllBytes(Path.Combine(StandIns.Root, "stubs/AUServer/package/xrs.val"))),
+                Path.Combine(StandIns.Dsc, "aca59d6b-de09-402a-889a-3775cfb45dc6.zip"));
             File.WriteAllText(metadata, "<CommandLineInstall><AccountRegistration><Fields>"
                 + "<Field Key=\"Local_Installer\" Value=\"true\" /><Field Key=\"SubAccount_Registration_Key\" Value=\"KEY-123\" />"
                 + "<Field Key=\"Pre_ChargeBackCode\" Value=\"true\" /></Fields></AccountRegistration></CommandLineInstall>");

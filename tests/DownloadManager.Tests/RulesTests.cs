@@ -1,6 +1,5 @@
 using System.IO;
 using System.Text;
-using ICSharpCode.SharpZipLib.Zip;
 using DownloadManager.ProductXML;
 using Repackager.Utilities;
 using Xunit;
@@ -84,18 +83,6 @@ namespace DownloadManager.Tests
             Assert.True(cdm);
         }
 
-        private static string Zip(string entryName)
-        {
-            string path = Path.GetTempFileName();
-            using (ZipOutputStream zip = new ZipOutputStream(File.Create(path)))
-            {
-                zip.PutNextEntry(new ZipEntry(entryName));
-                byte[] content = Encoding.ASCII.GetBytes("content");
-                zip.Write(content, 0, content.Length);
-            }
-            return path;
-        }
-
         [Fact]
         public void DecompressZipReplacesFilesInTheFolderAndWritesNowhereElse()
         {
@@ -104,10 +91,10 @@ namespace DownloadManager.Tests
             DMManager manager = new DMManager();
             File.WriteAllText(Path.Combine(folder, "xrs.val"), "a longer file left by an earlier run");
 
-            Assert.True(manager.DecompressZip(Zip("xrs.val"), folder));
+            Assert.True(manager.DecompressZip(StandIns.Zip("xrs.val", Encoding.ASCII.GetBytes("content")), folder));
             Assert.Equal("content", File.ReadAllText(Path.Combine(folder, "xrs.val")));
 
-            Assert.False(manager.DecompressZip(Zip("../escaped.txt"), folder));
+            Assert.False(manager.DecompressZip(StandIns.Zip("../escaped.txt", new byte[1]), folder));
             Assert.False(File.Exists(Path.Combine(folder, "../escaped.txt")));
         }
     }

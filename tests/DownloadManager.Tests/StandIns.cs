@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Win32;
 using Xunit;
 
@@ -173,6 +174,20 @@ namespace DownloadManager.Tests
             Registry.LocalMachine.DeleteSubKeyTree(InstallerKey + @"UpgradeCodes\" + Pack(AUCode), false);
             Registry.LocalMachine.DeleteSubKeyTree(InstallerKey + @"UserData\S-1-5-18\Products\" + Pack(ProductCode), false);
             Registry.LocalMachine.DeleteSubKeyTree(new DMManager().XDARegistryEntry, false);
+        }
+
+        /// <summary>
+        /// A zip file holding one entry
+        /// </summary>
+        public static string Zip(string entryName, byte[] content)
+        {
+            string path = Path.GetTempFileName();
+            using (ZipOutputStream zip = new ZipOutputStream(File.Create(path)))
+            {
+                zip.PutNextEntry(new ZipEntry(entryName));
+                zip.Write(content, 0, content.Length);
+            }
+            return path;
         }
 
         public static void ClearDsc()
