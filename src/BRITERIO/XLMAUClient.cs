@@ -81,7 +81,8 @@ namespace BRITERIO
 			try
 			{
 				string regKeyPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Installer\UserData\S-1-5-18\Products\" + GUIDtoGUID(pvProductCode) + @"\InstallProperties";
-				iVersion = (int)Registry.LocalMachine.OpenSubKey(regKeyPath).GetValue("Version");
+				using(RegistryKey productKey = Registry.LocalMachine.OpenSubKey(regKeyPath))
+					iVersion = (int)productKey.GetValue("Version");
 			}
 			catch {/* do nothing*/}
 			return iVersion;
@@ -93,7 +94,8 @@ namespace BRITERIO
 			try
 			{
 				string regKeyPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Installer\UserData\S-1-5-18\Products\" + GUIDtoGUID(pvProductCode) + @"\InstallProperties";
-				strVersion = (string)Registry.LocalMachine.OpenSubKey(regKeyPath).GetValue("DisplayVersion");
+				using(RegistryKey productKey = Registry.LocalMachine.OpenSubKey(regKeyPath))
+					strVersion = (string)productKey.GetValue("DisplayVersion");
 			}
 			catch {/* do nothing*/}
 			return strVersion;
@@ -106,14 +108,17 @@ namespace BRITERIO
 			try
 			{
 				string regKeyPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Installer\UpgradeCodes\" + GUIDtoGUID(pvUpgradeCode);
-				string[] productCodes = Registry.LocalMachine.OpenSubKey(regKeyPath).GetValueNames();
+				string[] productCodes;
+				using(RegistryKey upgradeKey = Registry.LocalMachine.OpenSubKey(regKeyPath))
+					productCodes = upgradeKey.GetValueNames();
 				for(int i = 0; i < productCodes.Length; i++)
 				{
 					regKeyPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Installer\UserData\S-1-5-18\Products\" + productCodes[i] + @"\InstallProperties";
 					string majorVersion = null;
 					try
 					{
-						majorVersion = ((int)Registry.LocalMachine.OpenSubKey(regKeyPath).GetValue("VersionMajor")).ToString();
+						using(RegistryKey productKey = Registry.LocalMachine.OpenSubKey(regKeyPath))
+							majorVersion = ((int)productKey.GetValue("VersionMajor")).ToString();
 					}
 					catch{}
 					if(majorVersion != null)
@@ -255,6 +260,8 @@ namespace BRITERIO
 			BRITERIO.WebService.XLMAUWebService XLMAUWebService = new BRITERIO.WebService.XLMAUWebService();
 			XLMAUWebService.Url = URL.Trim( '/' ) + "/XLMAUWebService.asmx";
 			XLMAUWebService.Timeout = 180000;//3 mins
+			if (Proxy != null)
+				XLMAUWebService.Proxy = Proxy;
 			return XLMAUWebService.GetLatestDSCBrandingInfo(objDSCBrandingParams);
         }
 
@@ -272,6 +279,8 @@ namespace BRITERIO
 		{
 			cancelDownload = false;
 			this.UpdateDownLoadStatus("Downloading", 0);
+			FileStream setupFile = null;
+			WebResponse httpRes = null;
 			try
 			{
 				if(TempSetupFile == null)
@@ -283,13 +292,13 @@ namespace BRITERIO
 						sTempFolder = Path.GetTempPath();
 					TempSetupFile = sTempFolder + Guid.NewGuid().ToString()+ ".exe";
 				}
-				FileStream setupFile = new FileStream(TempSetupFile, FileMode.Create, FileAccess.Write);
+				setupFile = new FileStream(TempSetupFile, FileMode.Create, FileAccess.Write);
 				WebRequest httpReq = HttpWebRequest.Create(URL.Trim('/') + "/DownloadFile.aspx?DownLoadID=" + this.DownLoadID);
 				int iHeaderCnt = httpReq.Headers.Count;
 				if(Proxy != null)
 					httpReq.Proxy = Proxy;
 				
-				WebResponse httpRes = httpReq.GetResponse();
+				httpRes = httpReq.GetResponse();
 				this.DownLoadSize = httpRes.ContentLength;	
 				if(this.DownLoadSize == 0)
 				{
@@ -330,11 +339,19 @@ namespace BRITERIO
 			}
 			catch(DownloadException ex)
 			{
+				if(setupFile != null)
+					setupFile.Close();
+				if(httpRes != null)
+					httpRes.Close();
 				File_Delete(TempSetupFile);
 				throw ex;
 			}
 			catch(Exception ex)
 			{
+				if(setupFile != null)
+					setupFile.Close();
+				if(httpRes != null)
+					httpRes.Close();
 				File_Delete(TempSetupFile);
 				throw new DownloadException(DownloadException.DownloadExceptionTypes.OtherUnknownException, ex);
 			}
@@ -348,6 +365,8 @@ namespace BRITERIO
 		{
 			cancelDownload = false;
 			this.UpdateDownLoadStatus("Downloading", 0);
+			FileStream setupFile = null;
+			WebResponse httpRes = null;
 			try
 			{
 				if(TempSetupFile == null)
@@ -356,13 +375,13 @@ namespace BRITERIO
 						downloadPath = Path.GetTempPath();
 					TempSetupFile = downloadPath + Guid.NewGuid().ToString()+ ".exe";
 				}
-				FileStream setupFile = new FileStream(TempSetupFile, FileMode.Create, FileAccess.Write);
+				setupFile = new FileStream(TempSetupFile, FileMode.Create, FileAccess.Write);
 				WebRequest httpReq = HttpWebRequest.Create(URL.Trim('/') + "/DownloadFile.aspx?DownLoadID=" + this.DownLoadID);
 				int iHeaderCnt = httpReq.Headers.Count;
 				if(Proxy != null)
 					httpReq.Proxy = Proxy;
 				
-				WebResponse httpRes = httpReq.GetResponse();
+				httpRes = httpReq.GetResponse();
 				this.DownLoadSize = httpRes.ContentLength;	
 				if(this.DownLoadSize == 0)
 				{
@@ -403,11 +422,19 @@ namespace BRITERIO
 			}
 			catch(DownloadException ex)
 			{
+				if(setupFile != null)
+					setupFile.Close();
+				if(httpRes != null)
+					httpRes.Close();
 				File_Delete(TempSetupFile);
 				throw ex;
 			}
 			catch(Exception ex)
 			{
+				if(setupFile != null)
+					setupFile.Close();
+				if(httpRes != null)
+					httpRes.Close();
 				File_Delete(TempSetupFile);
 				throw new DownloadException(DownloadException.DownloadExceptionTypes.OtherUnknownException, ex);
 			}
@@ -455,6 +482,7 @@ namespace BRITERIO
 				try
 				{
 					File.Delete( path );
+					errorFound = false;
 				}
 				catch (Exception)
 				{

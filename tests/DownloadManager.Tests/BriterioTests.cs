@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
 using BRITERIO;
 using BRITERIO.DB;
 using BRITERIO.WebService;
@@ -26,6 +28,25 @@ namespace DownloadManager.Tests
         private static XLMAUClient Client(string downloadID = ProductDownloadID)
         {
             return new XLMAUClient { URL = "http://localhost:1767/XLMAUWebSite", DownLoadID = downloadID };
+        }
+
+        [DllImport("libc")]
+        private static extern int readlink(string path, byte[] buffer, int size);
+
+        /// <summary>
+        /// The files this process holds open: the targets of the links in /proc/self/fd
+        /// </summary>
+        private static List<string> OpenFiles()
+        {
+            List<string> files = new List<string>();
+            byte[] buffer = new byte[4096];
+            foreach (string link in Directory.GetFiles("/proc/self/fd"))
+            {
+                int length = readlink(link, buffer, buffer.Length);
+                if (length > 0)
+                    files.Add(Encoding.UTF8.GetString(buffer, 0, length));
+            }
+            return files;
         }
 
         [Fact]
@@ -81,24 +102,36 @@ namespace DownloadManager.Tests
             Assert.Equal(client.DownLoadSize, new FileInfo(toTemp.TempSetupFile).Length);
         }
 
-        [Fact]
-        public void CancelDuringDownloadEndsInDownloadCanceled()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void CancelDuringDownloadEndsInDownloadCanceled(bool toFolder)
         {
             XLMAUClient client = Client();
             client.OnDownLoadStatus += (message, percent) => client.CancelDownload();
 
-            var error = Assert.Throws<XLMAUClient.DownloadException>(() => client.Download());
+            var error = Assert.Throws<XLMAUClient.DownloadException>(() =>
+            {
+                if (toFolder)
+                    client.Download(Path.GetTempPath());
+                else
+                    client.Download();
+            });
 
             Assert.Equal(XLMAUClient.DownloadException.DownloadExceptionTypes.DownloadCanceled, error.DownloadExceptionType);
             Assert.False(File.Exists(client.TempSetupFile));
+            // Closed as well as deleted: on Windows an open file could not be deleted
+            Assert.DoesNotContain(OpenFiles(), file => file.StartsWith(client.TempSetupFile));
         }
 
         [Fact]
         public void UnknownDownloadIdEndsInDownloadException()
         {
-            var error = Assert.Throws<XLMAUClient.DownloadException>(() => Client("no-such-id").Download());
+            XLMAUClient client = Client("no-such-id");
+            var error = Assert.Throws<XLMAUClient.DownloadException>(() => client.Download());
 
             Assert.Equal(XLMAUClient.DownloadException.DownloadExceptionTypes.OtherUnknownException, error.DownloadExceptionType);
+            Assert.DoesNotContain(OpenFiles(), file => file.StartsWith(client.TempSetupFile));
         }
 
         [Fact]
