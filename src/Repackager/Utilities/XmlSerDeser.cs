@@ -117,6 +117,7 @@ namespace Repackager.Utilities
             if (file != null)
             {
                 string fileval = file.ReadToEnd();
+                file.Close();
                 string decryptedStrings = "";
                 // The flag must match the one used by EncryptFile when the file was written.
                 if (fileval.StartsWith("ENCRYPTED"))
@@ -141,8 +142,6 @@ namespace Repackager.Utilities
                 // A separate reader is used here because decryptedStrings is left unread for the
                 // caller.
                 this.Nodes = (List<RepackagedValue>)serializer.Deserialize(new StringReader(decryptedStrings));
-
-                file.Close();
             }
         }
 
