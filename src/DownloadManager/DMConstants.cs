@@ -181,6 +181,7 @@ namespace DownloadManager
                 oEventlog.Source = sSource;
                 // The "DM: " prefix is added here too, so entries from both classes look alike.
                 oEventlog.WriteEntry("DM: " + message, eEventType);
+                oEventlog.Dispose();
                 return true;
             }
             catch

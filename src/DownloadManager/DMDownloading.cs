@@ -56,7 +56,7 @@ namespace DownloadManager
                 this.misc = miscParam;
 
                 this.InitializeComponent();
-                this.currentLanguage = this.misc.GetCurrentCulture();
+                this.currentLanguage = this.misc.GetCurrentCultureAc(this.misc.GetCurrentCulture());
                 this.SetLocalizationUI(this.currentLanguage);
 
                 this.DMDownloadingProxyWorker.DoWork += new DoWorkEventHandler(this.DownloadingProxyWorker);

@@ -437,7 +437,7 @@ namespace DownloadManager
             string currentProductCode = DMConfigDoc.SelectSingleNode("/DownloadManagerConfig/DSCProductCode").InnerText;
             string[] xDAVersion = version.Split('.');
             bool versionTest = false;
-            versionTest = Convert.ToInt32(xDAVersion[0]) >= 6 && Convert.ToInt32(xDAVersion[1]) >= 9 ? true : false;
+            versionTest = Convert.ToInt32(xDAVersion[0]) > 6 || (Convert.ToInt32(xDAVersion[0]) == 6 && Convert.ToInt32(xDAVersion[1]) >= 9) ? true : false;
                       
             Downloading.Text = localizedStrings["SDE_TESTING_INTERNET_CONNECTION"].ToString();
 
@@ -712,6 +712,8 @@ namespace DownloadManager
                 //The user can download the language pack he selects. For example, if his culture is not available
                 Downloading.Text = localizedStrings["SDE_PLEASE_WAIT_WHILE15"].ToString();
 
+                // A cancel of an earlier download no longer counts for this one.
+                IsDownloadCancel = false;
                 bool check = downloadManager.DownloadFiles(misc.ProxyInfo, proxy, false, misc.SiteGUID);
 
                 if (check)

@@ -270,26 +270,28 @@ namespace DownloadManager
         {
             bool IsShellRunning = false;
 
-            DownloadPatchFiles(proxyInfo, proxy, IsSilent, siteGuid);
+            if (!DownloadPatchFiles(proxyInfo, proxy, IsSilent, siteGuid))
+                return false;
             if (Process.GetProcessesByName("Device.SmartClient").Length > 0 || Process.GetProcessesByName("xda.shell").Length > 0)
                 IsShellRunning = true;
             // STOP SERVICE And Stop Shell
-            ReplaceDlls();
+            bool isReplaced = ReplaceDlls();
             StartApplication(IsShellRunning);
-            return true;
+            return isReplaced;
         }
 
         public bool DownloadAndApplyDotnetVersionShortCut(ProxyData proxyInfo, Proxy proxy, Boolean IsSilent, string siteGuid, string LangID)
         {
             bool IsShellRunning = false;
-            DownloadDotnetVersionShortCut(proxyInfo, proxy, IsSilent, siteGuid);
+            if (!DownloadDotnetVersionShortCut(proxyInfo, proxy, IsSilent, siteGuid))
+                return false;
             if (Process.GetProcessesByName("Device.SmartClient").Length > 0 || Process.GetProcessesByName("xda.shell").Length > 0)
                 IsShellRunning = true;
             // STOP SERVICE
-            PlaceDotNetExe();
-            CreateShortcut(LangID);
+            bool isPlaced = PlaceDotNetExe();
+            bool isCreated = CreateShortcut(LangID);
             StartApplication(IsShellRunning);
-            return true;
+            return isPlaced && isCreated;
         }
 
         public bool DownloadDotnetVersionShortCut(ProxyData proxyInfo, Proxy proxy, Boolean IsSilent, string siteGuid)
@@ -490,7 +492,8 @@ namespace DownloadManager
                 if (smartclientProcess.Length > 0)
                 {
                     bKilled = true;
-                    smartclientProcess[0].Kill();
+                    foreach (Process process in smartclientProcess)
+                        process.Kill();
                     Thread.Sleep(10000);
 
                 }
@@ -519,6 +522,7 @@ namespace DownloadManager
             catch (Exception e)
             {
 
+                Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "TestPermissions"));
                 File.WriteAllText(Path.Combine(Path.GetTempPath(), "TestPermissions\\Error.log"), "Stop Process : " + e.Message + "\n" + e.StackTrace);
                 return false;
             }
@@ -536,6 +540,7 @@ namespace DownloadManager
                 if (installedPath != null)
                 {
                     string InstallDir = Convert.ToString(installedPath.GetValue("INSTALLDIR"));
+                    installedPath.Close();
                     string downLoadFolder = Path.Combine(Path.GetTempPath(), DMConstants.TEMPFOLDER);
 
                     bool istoped = StopProcess("Xda.Shell");
@@ -559,16 +564,18 @@ namespace DownloadManager
             }
         }
 
-        private void CreateShortcut(string LangID)
+        private Boolean CreateShortcut(string LangID)
         {
             try
             {
                 ShortCutReplace shortCutReplace = new ShortCutReplace();
                 shortCutReplace.ResolveShortcut(LangID);
+                return true;
             }
             catch (Exception ex)
             {
                 DMEventLog.WriteEvent("DM Error CreateShortcut failed: " + ex.ToString() + "\nStackTrace: " + ex.StackTrace, EventLogEntryType.Error);
+                return false;
             }
         }
 
@@ -577,8 +584,13 @@ namespace DownloadManager
             try
             {
                 Microsoft.Win32.RegistryKey installedPath = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(XDARegistryEntry);
+                if (installedPath == null)
+                {
+                    installedPath = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(XDASpecificRegistryEntry);
+                }
                 string InstallDir = installedPath.GetValue("INSTALLDIR").ToString();
                 string currentVersion = installedPath.GetValue("ProductVersion").ToString();
+                installedPath.Close();
                 string downLoadFolder = Path.Combine(Path.GetTempPath(), DMConstants.TEMPFOLDER);
 
                 bool isUIstoped =  StopProcess("Xda.Shell");
@@ -616,6 +628,11 @@ namespace DownloadManager
                         {
                             File.Move(Path.Combine(downLoadFolder, "Infrastructure.Library_5447.dll"), Path.Combine(InstallDir, "bin\\Infrastructure.Library.dll"));
                             File.Move(Path.Combine(downLoadFolder, "Infrastructure.Library_5447.pdb"), Path.Combine(InstallDir, "bin\\Infrastructure.Library.pdb"));
+                        }
+                        else
+                        {
+                            // No library for this version: the handler below puts the old one back.
+                            throw new FileNotFoundException("No patch library for version " + currentVersion);
                         }
 
                     }
@@ -687,6 +704,7 @@ namespace DownloadManager
                     if (installedPath != null)
                     {
                         string InstallDir = installedPath.GetValue("INSTALLDIR").ToString();
+                        installedPath.Close();
                         ProcessUtil util = new ProcessUtil();
                         string shellPath = Path.Combine(InstallDir, "Bin\\Xda.Shell.exe");
                         bool expectionExists = false;

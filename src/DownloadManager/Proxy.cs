@@ -228,8 +228,8 @@ namespace DownloadManager
 				// Uses the logged-on user's credentials with no proxy settings from this class.
 				// The 6000 ms timeout is fixed here rather than taken from m_timeOutSec.
 				request.Credentials = CredentialCache.DefaultNetworkCredentials;
-				HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-				return (response.StatusCode == System.Net.HttpStatusCode.OK);
+				using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+					return (response.StatusCode == System.Net.HttpStatusCode.OK);
 			}
 			catch (Exception ex)
 			{
@@ -407,7 +407,9 @@ namespace DownloadManager
                 errorProtocols = ProxyErrorResultProtocol.No_Error;
 					// HTTP     
 					httpResult = doProxyChannelTest(ProxyProtocol.HTTP, url, m_httpServer, m_httpPort);
-                    httpsResult = httpResult;
+					// HTTPS is tested on its own when an HTTPS server is given; without one it
+					// shares the HTTP result.
+                    httpsResult = string.IsNullOrEmpty(m_httpsServer) ? httpResult : doProxyChannelTest(ProxyProtocol.HTTPS, url, m_httpsServer, m_httpsPort);
 
                     if (httpResult != ProxyResult.Ok && httpsResult != ProxyResult.Ok)
                     {
@@ -560,9 +562,9 @@ namespace DownloadManager
 
 
 		/// <summary>
-		/// Converts between a wildcard form and the regex form that WebProxy.BypassList expects, in
-		/// both directions. For example "*.local" becomes ".*\.local$". A value already ending in
-		/// "$" is turned back, so ".*\.local$" becomes "*.local".
+		/// Converts a wildcard form to the regex form that WebProxy.BypassList expects. For example
+		/// "*.local" becomes ".*\.local$". A value already ending in "$" is taken as that regex form
+		/// and kept as it is.
 		/// </summary>
 		private string FormatBypassValue(string bypassValue)
 		{
@@ -570,7 +572,7 @@ namespace DownloadManager
 			if (!bypassValue.EndsWith("$"))
 				formattedValue = bypassValue.Replace(".", @"\.").Replace("*", ".*") + "$";
 			else
-				formattedValue = bypassValue.Replace("$", string.Empty).Replace(".*", "*").Replace(@"\.", ".");
+				formattedValue = bypassValue;
 			return formattedValue;
 		}
 		
@@ -709,6 +711,7 @@ namespace DownloadManager
 					if (we.Response != null)
 					{
 						statusCode = ((HttpWebResponse)we.Response).StatusCode;
+						we.Response.Close();
 					}
 					// A 407 is also detected from the message text, for the case where the
 					// response object gives no usable status.

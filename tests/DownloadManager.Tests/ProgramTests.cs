@@ -1,9 +1,13 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Resources;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Obrefen.CWW.CWWLib;
 using Repackager.Utilities;
 using Xunit;
@@ -61,18 +65,46 @@ namespace DownloadManager.Tests
             StandIns.Field<Button>(form, button).PerformClick();
         }
 
+        private static void InCulture(string name, Action action)
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo(name);
+            try { action(); }
+            finally { Thread.CurrentThread.CurrentUICulture = culture; }
+        }
+
+        /// <summary>
+        /// The program's resources, but for the version DMConfig offers
+        /// </summary>
+        private sealed class OfferedVersion : ResourceManager
+        {
+            private static readonly FieldInfo resourceMan = typeof(Program).Assembly.GetType("DownloadManager.Properties.Resources")
+                .GetField("resourceMan", BindingFlags.NonPublic | BindingFlags.Static);
+            private readonly string version;
+
+            private OfferedVersion(string version) : base("DownloadManager.Properties.Resources", typeof(Program).Assembly)
+            {
+                this.version = version;
+            }
+
+            public override string GetString(string name, CultureInfo culture)
+            {
+                string value = base.GetString(name, culture);
+                return name == "DMConfig" ? value.Replace("<VersionNumber>6.9.2<", "<VersionNumber>" + version + "<") : value;
+            }
+
+            public static void Set(string version)
+            {
+                resourceMan.SetValue(null, version == null ? null : new OfferedVersion(version));
+            }
+        }
+
         [Fact]
         public void StartShowsTheMainWindowInTheUsersLanguage()
         {
             string title = null, version = null, install = null, selected = null;
             bool logo = false;
-            StandIns.RunUI(() =>
-            {
-                CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
-                Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
-                try { Program.Main(new string[0]); }
-                finally { Thread.CurrentThread.CurrentUICulture = culture; }
-            }, form =>
+            StandIns.RunUI(() => InCulture("de-DE", () => Program.Main(new string[0])), form =>
             {
                 title = form.Text;
                 version = StandIns.Field<Label>(form, "VersionLabel").Text;
@@ -131,18 +163,28 @@ namespace DownloadManager.Tests
         }
 
         [Theory]
-        [InlineData("0", databaseTypes.sql, "/S LAUNCH_APP=true /S XSQL_SERVER_NAME=srv XSQL_SELECTED_DB_NAME=db XMLLocation=")]
-        [InlineData("1", databaseTypes.sqlce, "LAUNCH_APP=true XMLLocation=")]
-        public void InstallOverAnOlderVersionUpgrades(string updatePreference, databaseTypes databaseType, string expected)
+        [InlineData("0", databaseTypes.sql, "6.9.2", "/S LAUNCH_APP=true /S XSQL_SERVER_NAME=srv XSQL_SELECTED_DB_NAME=db XMLLocation=")]
+        [InlineData("1", databaseTypes.sqlce, "6.9.2", "LAUNCH_APP=true XMLLocation=")]
+        [InlineData("1", databaseTypes.sqlce, "7.0.0", "LAUNCH_APP=true XMLLocation=")]
+        public void InstallOverAnOlderVersionUpgrades(string updatePreference, databaseTypes databaseType, string offered, string expected)
         {
             standIns.StartXdaService(Settings(updatePreference, databaseType));
             StandIns.Install("6.9.1");
             int counted = SiteDownloads();
-
-            Assert.Empty(StandIns.RunProgram(form => Click(form, "InstallButton")));
+            OfferedVersion.Set(offered);
+            try
+            {
+                Assert.Empty(StandIns.RunProgram(form => Click(form, "InstallButton")));
+            }
+            finally
+            {
+                OfferedVersion.Set(null);
+            }
 
             string arguments = StandIns.InstallerArguments();
             Assert.Contains(expected, arguments);
+            // 6.9 and later versions take the new arguments, not those of older upgrades
+            Assert.DoesNotContain("UPGRADE_SILENT_MODE", arguments);
             Assert.Equal(updatePreference == "0", arguments.Contains("/S LAUNCH_APP"));
             Assert.Equal(databaseType == databaseTypes.sql, arguments.Contains("XSQL_SERVER_NAME"));
             Assert.Equal(counted + 1, SiteDownloads());
@@ -230,12 +272,14 @@ namespace DownloadManager.Tests
             Assert.Contains(list.Nodes, n => n.MatchOn.Value == "gs_ChargeBackCode" && n.UpdatedValue.Value == "KEY-123");
         }
 
-        [Fact]
-        public void SilentUpdateDownloadsAndStartsTheInstaller()
+        [Theory]
+        [InlineData("en-US")]
+        [InlineData("fr-FR")] // no strings of its own, so the English ones
+        public void SilentUpdateDownloadsAndStartsTheInstaller(string culture)
         {
             standIns.StartXdaService(Settings("0", databaseTypes.sql));
 
-            StandIns.RunProgram(null, "/silent", "/qb");
+            StandIns.RunUI(() => InCulture(culture, () => Program.Main(new[] { "/silent", "/qb" })), null);
 
             Assert.StartsWith("/L1033 /qb", StandIns.InstallerArguments());
         }
@@ -249,21 +293,64 @@ namespace DownloadManager.Tests
         }
 
         [Theory]
-        [InlineData("5.4.35")]
-        [InlineData("5.4.47")]
-        public void SilentUpdateOfAPatchedVersionReplacesTheLibrary(string version)
+        [InlineData("5.4.35", "5.4.35", 0)]
+        [InlineData("5.4.47", "5.4.47", 2)]
+        [InlineData("5.4.35", "5.4.40", 0)] // the product's own key names a version with no patch
+        public void SilentUpdateOfAPatchedVersionReplacesTheLibrary(string version, string productVersion, int shells)
         {
             string installDir = Path.Combine(Path.GetTempPath(), "XdaInstall");
             Directory.CreateDirectory(Path.Combine(installDir, "bin"));
             File.WriteAllText(Path.Combine(installDir, "bin/Infrastructure.Library.dll"), "old");
             standIns.StartXdaService(Settings("0", databaseTypes.sql));
             StandIns.Install(version, installDir);
+            using (RegistryKey xda = Registry.LocalMachine.OpenSubKey(new DMManager().XDARegistryEntry, true))
+                xda.SetValue("ProductVersion", productVersion);
+            string shell = Path.Combine(Path.GetTempPath(), "Xda.Shell");
+            File.Copy("/bin/sleep", shell, true);
+            Process[] running = Enumerable.Range(0, shells).Select(i => Process.Start(shell, "300")).ToArray();
+            try
+            {
+                StandIns.RunProgram(null, "/silent");
+                Assert.True(running.All(process => process.HasExited));
+            }
+            finally
+            {
+                foreach (Process process in running.Where(process => !process.HasExited))
+                    process.Kill();
+            }
 
-            StandIns.RunProgram(null, "/silent");
-
-            Assert.Contains(version.Replace(".", ""), File.ReadAllText(Path.Combine(installDir, "bin/Infrastructure.Library.dll")));
-            Assert.Equal("old", File.ReadAllText(Path.Combine(installDir, "bin/Old_Infrastructure.Library.dll")));
+            string library = Path.Combine(installDir, "bin/Infrastructure.Library.dll");
+            string old = Path.Combine(installDir, "bin/Old_Infrastructure.Library.dll");
+            if (version == productVersion)
+            {
+                Assert.Contains(version.Replace(".", ""), File.ReadAllText(library));
+                Assert.Equal("old", File.ReadAllText(old));
+            }
+            else
+            {
+                Assert.Equal("old", File.ReadAllText(library));
+                Assert.False(File.Exists(old));
+            }
             Assert.False(File.Exists(StandIns.InstallerLog));
+        }
+
+        [Fact]
+        public void PatchAndShortcutUpdatesWithAFailedDownloadSaySoAndChangeNothing()
+        {
+            string installDir = Path.Combine(Path.GetTempPath(), "XdaInstall");
+            Directory.CreateDirectory(Path.Combine(installDir, "bin"));
+            File.WriteAllText(Path.Combine(installDir, "bin/ShortCutReplace.exe"), "old tool");
+            string log = Path.Combine(Path.GetDirectoryName(typeof(ShortCutReplace).Assembly.Location), "ShortCutReplace.log");
+            File.Delete(log);
+            StandIns.Install("5.4.35", installDir);
+            standIns.StopAUServer();
+            DMManager manager = new DMManager();
+
+            Assert.False(manager.DownloadAndApplyPatchFiles(new ProxyData(), null, true, null));
+            Assert.False(manager.DownloadAndApplyDotnetVersionShortCut(new ProxyData(), null, true, null, "1033"));
+
+            Assert.Equal("old tool", File.ReadAllText(Path.Combine(installDir, "bin/ShortCutReplace.exe")));
+            Assert.False(File.Exists(log));
         }
 
         [Fact]

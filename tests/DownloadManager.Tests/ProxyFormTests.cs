@@ -33,11 +33,16 @@ namespace DownloadManager.Tests
         }
 
         [Theory]
-        [InlineData("secret", "secret", true, true)]
-        [InlineData("secret", "other", true, false)]
-        [InlineData("secret", "secret", false, false)]
-        public void OkTestsTheEnteredProxy(string password, string verification, bool proxyAnswers, bool valid)
+        [InlineData("secret", "secret", true, false, true)]
+        [InlineData("secret", "other", true, false, false)]
+        [InlineData("secret", "secret", false, false, false)]
+        [InlineData("secret", "secret", true, true, false)] // an HTTPS proxy of its own that does not answer
+        public void OkTestsTheEnteredProxy(string password, string verification, bool proxyAnswers, bool httpsProxyRefuses, bool valid)
         {
+            TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            string closedPort = ((IPEndPoint)closed.LocalEndpoint).Port.ToString();
+            closed.Stop();
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
@@ -56,6 +61,11 @@ namespace DownloadManager.Tests
                 shownAddress = address.Text;
                 address.Text = "127.0.0.1";
                 StandIns.Field<TextBox>(form, "HttpPortTextBox").Text = port;
+                if (httpsProxyRefuses)
+                {
+                    StandIns.Field<TextBox>(form, "HttpsAddressTextBox").Text = "127.0.0.1";
+                    StandIns.Field<TextBox>(form, "HttpsPortTextBox").Text = closedPort;
+                }
                 StandIns.Field<TextBox>(form, "PasswordTextBox").Text = password;
                 StandIns.Field<TextBox>(form, "VerifyPasswordTextBox").Text = verification;
                 StandIns.Field<Button>(form, "OkButton").PerformClick();
@@ -69,7 +79,9 @@ namespace DownloadManager.Tests
             Assert.Equal(valid, validAfterOk);
             Assert.False(proxyData.ValidProxy && !valid);
             Assert.Equal(valid ? 0 : 1, messages.Count);
-            Assert.Equal(valid ? new[] { "GET http://auserver.invalid/XLMAUWebSite HTTP/1.1" } : new string[0], requests.ToArray());
+            Assert.Equal(httpsProxyRefuses, messages.Count == 1 && messages[0].EndsWith("-- (HTTPS)"));
+            bool httpTested = proxyAnswers && password == verification;
+            Assert.Equal(httpTested ? new[] { "GET http://auserver.invalid/XLMAUWebSite HTTP/1.1" } : new string[0], requests.ToArray());
         }
     }
 }

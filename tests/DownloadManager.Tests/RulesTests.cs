@@ -48,6 +48,12 @@ namespace DownloadManager.Tests
             Assert.Contains(list.Nodes, n => n.MatchOn.ColumnName == "gs_proxyPortHttp" && n.UpdatedValue.Value == "8080");
             Assert.Contains("<ProductName>Obrefen Device Agent</ProductName>", list.decryptedStrings.ReadToEnd());
 
+            // A list without InstallerSettings is encrypted as well
+            string bare = Path.GetTempFileName();
+            new XmlSerDeser().Serializer(bare);
+            new ProductXMLEditor().AddProxySettings(bare, proxyInfo, true);
+            Assert.StartsWith("ENCRYPTED", File.ReadAllText(bare));
+
             string unchanged = CopyOfPackageList();
             new ProductXMLEditor().AddProxySettings(unchanged, new ProxyData(), true);
             Assert.Equal(File.ReadAllText(PackageList), File.ReadAllText(unchanged));

@@ -5,7 +5,6 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
@@ -48,13 +47,6 @@ namespace DownloadManager.Tests
             while (!File.Exists(Path.Combine(dir, "DownloadManager.slnx")))
                 dir = Path.GetDirectoryName(dir.TrimEnd('/'));
             return dir;
-        }
-
-        public StandIns()
-        {
-            // The program runs many times in this one process, and each run leaves the response of
-            // its direct test (Proxy.TestNonProxy) open, holding a connection to the update site.
-            ServicePointManager.DefaultConnectionLimit = 100;
         }
 
         /// <summary>

@@ -268,9 +268,11 @@ namespace DownloadManager.ProductXML
                         = new XmlDocument();
                     removeítem.Load(filePath);
                     // ArrayOfRepackagedValue is the root name XmlSerializer gives a
-                    // List<RepackagedValue>. InstallerSettings is re-attached under it.
+                    // List<RepackagedValue>. InstallerSettings, when the file had one, is re-attached
+                    // under it.
                     XmlNode root = removeítem.SelectSingleNode("ArrayOfRepackagedValue");
-                    root.AppendChild(removeítem.ImportNode(installerShowEulaNode, true));
+                    if (installerShowEulaNode != null)
+                        root.AppendChild(removeítem.ImportNode(installerShowEulaNode, true));
                     removeítem.Save(filePath);
                     // Must come last, because the steps above read the file as plain XML.
                     EncryptFile(filePath, isAES);
